@@ -1,0 +1,131 @@
+using System;
+using Android.App;
+using Android.OS;
+using Android.Widget;
+using System.IO;
+using Android.Content;
+using Android.Telephony;
+using Android.Database.Sqlite;
+using Android.Database;
+using Android.Runtime;
+using static Android.Views.View;
+using Android.Views;
+using Android.Content.PM;
+using Android.Text;
+
+namespace Lannonor
+{
+	[Activity(Label = "PINActivity", Icon = "@drawable/icon", Theme = "@style/android:Theme.Holo.Light.NoActionBar", NoHistory = true)]
+	public class PINActivity : Activity
+	{
+		string surname = "";
+		string imei = "";
+		string email = "";
+		string names = "";
+		string idnumberr = "";
+		string phonenumber = "";
+		string codee = "";
+		protected override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+			SetContentView(Resource.Layout.pin);
+
+			// Create your application here
+			Button btnlogin = FindViewById<Button>(Resource.Id.btnpinlogin);
+			EditText Pinn = FindViewById<EditText>(Resource.Id.edtTextPin);
+			TextView Forgot = FindViewById<TextView>(Resource.Id.txtViewForgotPIN);
+			TextView hdr = FindViewById<TextView>(Resource.Id.txtViewHeader);
+
+			var dbPath = Path.Combine(Android.App.Application.Context.FilesDir.Path , "db_Personal.db");
+			var db = SQLiteDatabase.OpenOrCreateDatabase(dbPath, null);
+			var myreader = db.RawQuery("SELECT * FROM Person", null);
+			if (myreader.MoveToFirst())
+			{
+				do
+				{
+					names = myreader.GetString(myreader.GetColumnIndex("Names"));
+					surname = myreader.GetString(myreader.GetColumnIndex("Surname"));
+					idnumberr = myreader.GetString(myreader.GetColumnIndex("IDno"));
+					imei = myreader.GetString(myreader.GetColumnIndex("IMEI"));
+					email = myreader.GetString(myreader.GetColumnIndex("Email"));
+					phonenumber = myreader.GetString(myreader.GetColumnIndex("Phone"));
+					codee = myreader.GetString(myreader.GetColumnIndex("Pin"));
+				}
+
+				while (myreader.MoveToNext());		
+			}
+			myreader.Close();
+			hdr.Text = "SET PIN for "+phonenumber;
+
+			btnlogin.Click += delegate
+			{
+				var set2PIN = Pinn.Text;
+				if (Pinn.Text == "")
+				{
+					Toast.MakeText(this, "Wrong Pin", ToastLength.Short).Show();
+				}
+				else if (set2PIN.Length < 4)
+				{
+					Toast.MakeText(this, "Wrong Pin", ToastLength.Short).Show();
+				}
+				else
+				{
+					AlertDialog.Builder alert = new AlertDialog.Builder(this);
+					alert.SetTitle("PIN");
+					alert.SetMessage("Your new PIN is " + Pinn.Text);
+					alert.SetPositiveButton("Yes", (senderAlert, args) =>
+					{
+						try
+						{
+							var dbFileName = Path.Combine(Android.App.Application.Context.FilesDir.Path, "db_Personal.db");
+							if (File.Exists(dbFileName))
+							{
+								File.Delete(dbFileName);
+							}
+							var dbPath = Path.Combine(Android.App.Application.Context.FilesDir.Path, "db_Personal.db");
+							var db = SQLiteDatabase.OpenOrCreateDatabase(dbPath, null);
+							string createProductTable = "CREATE Table Person(_ID INTEGER PRIMARY KEY, Surname TEXT, Names TEXT, IDno TEXT, Phone TEXT, Email TEXT, IMEI TEXT, Pin TEXT, Status TEXT) ";
+							db.ExecSQL(createProductTable);
+							ContentValues insertValues = new ContentValues();
+							insertValues.Put("_ID", 1);
+							insertValues.Put("Surname", surname);
+							insertValues.Put("Names", names);
+							insertValues.Put("IDno", idnumberr);
+							insertValues.Put("Phone", phonenumber);
+							insertValues.Put("Email", email);
+							insertValues.Put("IMEI", imei);
+							insertValues.Put("Pin", Pinn.Text);
+							insertValues.Put("Status", "yes");
+							db.Insert("Person", null, insertValues);
+							StartActivity(typeof(MainActivity));
+						}
+						catch (Exception ex)
+						{
+							Toast.MakeText(this, ex.ToString(), ToastLength.Short).Show();
+						}
+					});
+					var posNegative = alert.SetNegativeButton("Cancel", (senderAlert, args) =>
+					{
+						Toast.MakeText(this, "Cancelled!", ToastLength.Short).Show();
+						Pinn.Text = "";
+					});
+					Dialog dialog = alert.Create();
+					dialog.Show();
+				}
+			};
+			
+		
+
+
+			Pinn.TextChanged += delegate
+			{			
+			};
+			Forgot.Click += delegate
+			{
+				StartActivity(typeof(ForgotActivity));
+			};
+
+
+		}
+	}
+}
