@@ -10,6 +10,17 @@ namespace Lannonor {
 	/// </summary>
 	[Android.Runtime.ResourceDesignerAttribute("Lannonor.Resource", IsApplication=true)]
 	public partial class Resource {
+		
+		public partial class Id {
+			public const int btnpinlogin = 0x7f040002;
+			public const int edtTextPin = 0x7f040001;
+			public const int txtViewForgotPIN = 0x7f040003;
+			public const int txtViewHeader = 0x7f040000;
+		}
+		
+		public partial class Layout {
+			public const int pin = 0x7f030000;
+		}
 	}
 }
 #pragma warning restore 1591

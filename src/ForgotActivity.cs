@@ -1,0 +1,9 @@
+using Android.App;
+
+namespace Lannonor
+{
+	[Activity]
+	public class ForgotActivity : Activity
+	{
+	}
+}
