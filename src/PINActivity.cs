@@ -55,6 +55,7 @@ namespace Lannonor
 				while (myreader.MoveToNext());		
 			}
 			myreader.Close();
+			db.Close();
 			hdr.Text = "SET PIN for "+phonenumber;
 
 			btnlogin.Click += delegate
@@ -97,6 +98,7 @@ namespace Lannonor
 							insertValues.Put("Pin", Pinn.Text);
 							insertValues.Put("Status", "yes");
 							db.Insert("Person", null, insertValues);
+							db.Close();
 							StartActivity(typeof(MainActivity));
 						}
 						catch (Exception ex)
