@@ -22,9 +22,9 @@ namespace Lannonor
 		string imei = "";
 		string email = "";
 		string names = "";
-		string idnumberr = "";
+		string idnumber = "";
 		string phonenumber = "";
-		string codee = "";
+		string pin = "";
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
@@ -32,7 +32,7 @@ namespace Lannonor
 
 			// Create your application here
 			Button btnlogin = FindViewById<Button>(Resource.Id.btnpinlogin);
-			EditText Pinn = FindViewById<EditText>(Resource.Id.edtTextPin);
+			EditText edtPin = FindViewById<EditText>(Resource.Id.edtTextPin);
 			TextView Forgot = FindViewById<TextView>(Resource.Id.txtViewForgotPIN);
 			TextView hdr = FindViewById<TextView>(Resource.Id.txtViewHeader);
 
@@ -45,11 +45,11 @@ namespace Lannonor
 				{
 					names = myreader.GetString(myreader.GetColumnIndex("Names"));
 					surname = myreader.GetString(myreader.GetColumnIndex("Surname"));
-					idnumberr = myreader.GetString(myreader.GetColumnIndex("IDno"));
+					idnumber = myreader.GetString(myreader.GetColumnIndex("IDno"));
 					imei = myreader.GetString(myreader.GetColumnIndex("IMEI"));
 					email = myreader.GetString(myreader.GetColumnIndex("Email"));
 					phonenumber = myreader.GetString(myreader.GetColumnIndex("Phone"));
-					codee = myreader.GetString(myreader.GetColumnIndex("Pin"));
+					pin = myreader.GetString(myreader.GetColumnIndex("Pin"));
 				}
 
 				while (myreader.MoveToNext());		
@@ -60,8 +60,8 @@ namespace Lannonor
 
 			btnlogin.Click += delegate
 			{
-				var set2PIN = Pinn.Text;
-				if (Pinn.Text == "")
+				var set2PIN = edtPin.Text;
+				if (edtPin.Text == "")
 				{
 					Toast.MakeText(this, "Wrong Pin", ToastLength.Short).Show();
 				}
@@ -73,7 +73,7 @@ namespace Lannonor
 				{
 					AlertDialog.Builder alert = new AlertDialog.Builder(this);
 					alert.SetTitle("PIN");
-					alert.SetMessage("Your new PIN is " + Pinn.Text);
+					alert.SetMessage("Your new PIN is " + edtPin.Text);
 					alert.SetPositiveButton("Yes", (senderAlert, args) =>
 					{
 						try
@@ -85,17 +85,17 @@ namespace Lannonor
 							}
 							var dbPath = Path.Combine(Android.App.Application.Context.FilesDir.Path, "db_Personal.db");
 							var db = SQLiteDatabase.OpenOrCreateDatabase(dbPath, null);
-							string createProductTable = "CREATE Table Person(_ID INTEGER PRIMARY KEY, Surname TEXT, Names TEXT, IDno TEXT, Phone TEXT, Email TEXT, IMEI TEXT, Pin TEXT, Status TEXT) ";
-							db.ExecSQL(createProductTable);
+							string createPersonTable = "CREATE Table Person(_ID INTEGER PRIMARY KEY, Surname TEXT, Names TEXT, IDno TEXT, Phone TEXT, Email TEXT, IMEI TEXT, Pin TEXT, Status TEXT) ";
+							db.ExecSQL(createPersonTable);
 							ContentValues insertValues = new ContentValues();
 							insertValues.Put("_ID", 1);
 							insertValues.Put("Surname", surname);
 							insertValues.Put("Names", names);
-							insertValues.Put("IDno", idnumberr);
+							insertValues.Put("IDno", idnumber);
 							insertValues.Put("Phone", phonenumber);
 							insertValues.Put("Email", email);
 							insertValues.Put("IMEI", imei);
-							insertValues.Put("Pin", Pinn.Text);
+							insertValues.Put("Pin", edtPin.Text);
 							insertValues.Put("Status", "yes");
 							db.Insert("Person", null, insertValues);
 							db.Close();
@@ -109,7 +109,7 @@ namespace Lannonor
 					var posNegative = alert.SetNegativeButton("Cancel", (senderAlert, args) =>
 					{
 						Toast.MakeText(this, "Cancelled!", ToastLength.Short).Show();
-						Pinn.Text = "";
+						edtPin.Text = "";
 					});
 					Dialog dialog = alert.Create();
 					dialog.Show();
@@ -119,7 +119,7 @@ namespace Lannonor
 		
 
 
-			Pinn.TextChanged += delegate
+			edtPin.TextChanged += delegate
 			{			
 			};
 			Forgot.Click += delegate
