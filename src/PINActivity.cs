@@ -60,12 +60,11 @@ namespace Lannonor
 
 			btnlogin.Click += delegate
 			{
-				var set2PIN = edtPin.Text;
 				if (edtPin.Text == "")
 				{
 					Toast.MakeText(this, "Wrong Pin", ToastLength.Short).Show();
 				}
-				else if (set2PIN.Length < 4)
+				else if (edtPin.Text.Length < 4)
 				{
 					Toast.MakeText(this, "Wrong Pin", ToastLength.Short).Show();
 				}
@@ -83,8 +82,7 @@ namespace Lannonor
 							{
 								File.Delete(dbFileName);
 							}
-							var dbPath = Path.Combine(Android.App.Application.Context.FilesDir.Path, "db_Personal.db");
-							var db = SQLiteDatabase.OpenOrCreateDatabase(dbPath, null);
+							var db = SQLiteDatabase.OpenOrCreateDatabase(dbFileName, null);
 							string createPersonTable = "CREATE Table Person(_ID INTEGER PRIMARY KEY, Surname TEXT, Names TEXT, IDno TEXT, Phone TEXT, Email TEXT, IMEI TEXT, Pin TEXT, Status TEXT) ";
 							db.ExecSQL(createPersonTable);
 							ContentValues insertValues = new ContentValues();
@@ -106,7 +104,7 @@ namespace Lannonor
 							Toast.MakeText(this, ex.ToString(), ToastLength.Short).Show();
 						}
 					});
-					var posNegative = alert.SetNegativeButton("Cancel", (senderAlert, args) =>
+					alert.SetNegativeButton("Cancel", (senderAlert, args) =>
 					{
 						Toast.MakeText(this, "Cancelled!", ToastLength.Short).Show();
 						edtPin.Text = "";
